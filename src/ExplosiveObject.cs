@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ExplosiveObject : MonoBehaviour
+{
+    public bool DisableDamage;
+}
