@@ -121,7 +121,7 @@ public static class PhotonNetwork
             Debug.LogError("CreateRoom failed. Client is not on the master server or not yet ready to call operations.");
             return false;
         }
-        Stage.Print("-> create room " + roomName + " (max " + roomOptions.MaxPlayers + ", props " + roomOptions.CustomRoomProperties
+        Stage.Print("-> create room " + roomName + " as " + player.name + " (max " + roomOptions.MaxPlayers + ", props " + roomOptions.CustomRoomProperties
             + ", lobby props " + Format(roomOptions.CustomRoomPropertiesForLobby) + ")");
         connectionStateDetailed = ClientState.Joining;
         if (serverRooms.Any(r => r.name == roomName))
@@ -144,7 +144,7 @@ public static class PhotonNetwork
             Debug.LogError("JoinRoom failed. Client is not on the master server or not yet ready to call operations.");
             return false;
         }
-        Stage.Print("-> join room " + roomName);
+        Stage.Print("-> join room " + roomName + " as " + player.name);
         connectionStateDetailed = ClientState.Joining;
         Room target = serverRooms.FirstOrDefault(r => r.name == roomName);
         if (target == null) Failed("OnPhotonJoinRoomFailed", 32758, "Game does not exist");
@@ -158,6 +158,7 @@ public static class PhotonNetwork
     {
         Later(() =>
         {
+            Stage.Print("<- " + callback + " (" + code + ", " + message + ")");
             connectionStateDetailed = ClientState.JoinedLobby;
             Stage.Broadcast(callback, new object[] { new object[] { (short)code, message } });
         });
