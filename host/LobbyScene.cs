@@ -92,6 +92,8 @@ public static class LobbyScene
         Fill(ui);
         ui.PlayerNameImput.text = "Player";
         ui.search_mode.captionText.text = "Name";
+        ui.LoadingText.text = "Connecting to server..";
+        ui.WeaponCategory.text = Categories[0];
         foreach (GameObject window in new[] { ui.Contest, ui.Rooms, ui.CreateRoom, ui.Weapons, ui.Ranking, ui.Options, ui.Servers,
             ui.EnterPassword, ui.StandalonePopupUpdate, ui.StandalonePopupDownload, ui.ConfirmRedirect })
             window.SetActive(false);
@@ -107,6 +109,7 @@ public static class LobbyScene
         WeaponsOptions loadout = menu.AddComponent<WeaponsOptions>();
         loadout.Audio = menu.AddComponent<AudioSource>();
         Fill(loadout);
+        loadout.WeaponCategory.text = Categories[0];
         Arm(loadout, Obj("Preview", menu.transform).transform, typeof(Image));
     }
 
@@ -140,7 +143,9 @@ public static class LobbyScene
                 Set(weapon, "weaponValue", int.Parse(w[5]));
                 Set(weapon, "weaponObject", Obj(w[1], previews, null, list.Count == 0 && c == 0));
                 list.Add(weapon);
-                Obj(w[1], slot.transform).AddComponent(slotPart);
+                Component part = Obj(w[1], slot.transform).AddComponent(slotPart);
+                if (part is Renderer mesh) mesh.enabled = false;
+                if (part is Behaviour icon) icon.enabled = false;
             }
         }
     }

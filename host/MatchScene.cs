@@ -64,7 +64,7 @@ public static class MatchScene
             ps.currentHp = 100f;
             ps.Character = Obj("Character", root.transform);
             ps.setupCharacter = ps.Character.AddComponent<SetupCharacter>();
-            Fill(ps, "FPSPlayer", "Character", "AnimationComponent", "shoulderR", "shoulderL", "ragdoll");
+            foreach (string clip in Clips) Set(ps, clip, new AnimationClip { name = clip });
             for (int i = 1; i <= 6; i++)
             {
                 GameObject skin = Obj("Skin" + i, ps.Character.transform);
@@ -76,6 +76,7 @@ public static class MatchScene
                 Set(ps, "shoulderL_" + i, Obj("ShoulderL", skin.transform).transform);
                 Set(ps, "thirdPersonWeapons_" + i, Obj("WeaponHolder", skin.transform).transform);
             }
+            ps.thirdPersonWeapons = Obj("ThirdPersonWeapons", root.transform).transform;
             for (int w = 0; w <= 25; w++) Obj(w.ToString(), ps.thirdPersonWeapons);
             ps.thirdPersonWeapons_base = ps.thirdPersonWeapons;
             ps.ragdoll = Obj("Ragdoll", root.transform, null, false);
@@ -85,6 +86,7 @@ public static class MatchScene
             ps.team_2 = new PlayerSync.AllTeams { teamName = "Red", teamColor = Color.red, teamColorHex = "FF4040" };
             ps.Spectator_Hex = "FFFFFF";
             ps.localObjectsToInstantiate.Add(rig);
+            Fill(ps, "FPSPlayer", "AnimationComponent", "shoulderR", "shoulderL");
         });
 
         Stage.Prefab("Grenade", root =>

@@ -53,7 +53,7 @@ public class Shell
                 else PlayerPrefs.SetString(a[0], string.Join(" ", a.Skip(1)));
                 break;
             case "wait": Stage.Run(float.Parse(a[0], CultureInfo.InvariantCulture)); break;
-            case "show": Console.Write(Show(a.Count > 0 ? Find(a[0]) : null)); break;
+            case "show": Console.Write(a.Count > 1 ? Field(Find(a[0]), a[1]) : Show(a.Count > 0 ? Find(a[0]) : null)); break;
             case "net": Net(a[0], a.Skip(1).ToList()); break;
             default: throw new Exception("unknown command " + command + " (key, send, type, pref, wait, show, net, quit)");
         }
@@ -203,11 +203,26 @@ public class Shell
             if (c is Image image && image.sprite != null) sb.Append(" sprite=").Append(image.sprite.name);
             if (c is Button button && !button.interactable) sb.Append(" not interactable");
             if (c is AudioSource audio && audio.played.Count > 0) sb.Append(" played ").Append(audio.played.Count).Append(": ").Append(audio.played.Last());
+            if (c is Animation anim && anim.playing.Count > 0) sb.Append(" playing ").Append(string.Join(",", anim.playing));
             if (c is PhotonView view) sb.Append(" id ").Append(view.viewID).Append(view.isMine ? " mine" : "");
             sb.Append(']');
         }
         sb.AppendLine();
         foreach (Transform child in go.transform) Tree(child.gameObject, depth + 1, sb);
+    }
+
+    /// <summary>The value of a field or property of the object's component that has one of that name.</summary>
+    static string Field(GameObject go, string name)
+    {
+        foreach (Component c in go.GetComponents<Component>())
+        {
+            Type t = c.GetType();
+            FieldInfo f = t.GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            PropertyInfo p = t.GetProperty(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            if (f != null || p != null)
+                return t.Name + "." + name + " = " + PhotonNetwork.Format(f != null ? f.GetValue(c) : p.GetValue(c)) + Environment.NewLine;
+        }
+        throw new Exception("no field " + name + " on " + go.name);
     }
 
     static List<string> Split(string line)

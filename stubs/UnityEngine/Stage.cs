@@ -40,6 +40,7 @@ namespace UnityEngine
         static int quiet;
         static bool buildingPrefab;
         static string pendingScene;
+        static int pendingFrame;
         static AsyncOperation pendingLoad;
 
         internal static Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
@@ -112,6 +113,7 @@ namespace UnityEngine
                 return null;
             }
             pendingScene = sceneName;
+            pendingFrame = frameCount;
             pendingLoad = new AsyncOperation();
             return pendingLoad;
         }
@@ -175,7 +177,7 @@ namespace UnityEngine
                     }
                 }
             }
-            if (pendingScene != null)
+            if (pendingScene != null && frameCount > pendingFrame)
             {
                 string sceneName = pendingScene;
                 AsyncOperation op = pendingLoad;
