@@ -93,6 +93,8 @@ public static class LobbyScene
         ui.PlayerNameImput.text = "Player";
         ui.search_mode.captionText.text = "Name";
         ui.LoadingText.text = "Connecting to server..";
+        ui.FadeImage.color = new Color(0, 0, 0, 0);
+        ui.FadeImage.gameObject.SetActive(false);
         ui.WeaponCategory.text = Categories[0];
         foreach (GameObject window in new[] { ui.Contest, ui.Rooms, ui.CreateRoom, ui.Weapons, ui.Ranking, ui.Options, ui.Servers,
             ui.EnterPassword, ui.StandalonePopupUpdate, ui.StandalonePopupDownload, ui.ConfirmRedirect })

@@ -63,6 +63,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null && !go.destroyed) Remove(go);
             objects.Clear(); routines.Clear(); scheduled.Clear(); toDestroy.Clear(); scenes.Clear();
             prefabs.Clear(); prefs.Clear(); pressed.Clear(); down.Clear(); Output.Clear(); GizmoCalls.Clear();
             time = 0; frameCount = 0; SceneName = null; pendingScene = null; pendingLoad = null;
