@@ -89,6 +89,7 @@ public class WebStandIn : IDisposable
 
     public void Dispose()
     {
+        if (!listener.IsListening) return;
         listener.Stop();
         listener.Close();
     }
