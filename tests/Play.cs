@@ -29,10 +29,10 @@ public class Play
     public static int Count(string fragment) { return Stage.Output.Count(l => l.Contains(fragment)); }
 
     /// <summary>A room made in the lobby's create window, then its map loaded.</summary>
-    public static Play Match(string mode = "TDM", string team = "Blue")
+    public static Play Match(string mode = "TDM", string team = "Blue", string slot4 = "")
     {
         Play p = new Play("Lobby");
-        p.Do("type RoomNameInput Battle");
+        p.Do("type RoomNameInput Battle", "pref Slot4 " + slot4);
         bl_Lobby lobby = Get<bl_Lobby>("GameController");
         lobby.r_GameMode = System.Array.IndexOf(lobby.GameModes, mode);
         lobby.CurrentScene = 2;
