@@ -104,7 +104,6 @@ public class PhotonStream
     }
 
     public bool isWriting { get { return write; } }
-    public bool isReading { get { return !write; } }
     public void SendNext(object obj) { data.Add(obj); }
     public object ReceiveNext() { return data[read++]; }
     public object[] ToArray() { return data.ToArray(); }

@@ -15,7 +15,6 @@ namespace Photon
     /// <summary>The callbacks arrive by method name; these are the overridable ones.</summary>
     public class PunBehaviour : MonoBehaviour
     {
-        public virtual void OnConnectedToMaster() { }
         public virtual void OnJoinedLobby() { }
         public virtual void OnJoinedRoom() { }
         public virtual void OnDisconnectedFromPhoton() { }

@@ -204,7 +204,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Transform Find(string childName) { return FindChild(childName); }
         public Transform GetChild(int index) { return children[index]; }
         public int childCount { get { return children.Count; } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }

@@ -53,7 +53,6 @@ namespace UnityEngine
         public static int frameCount;
         public static string SceneName;
         public static event Action BeforeFrame;
-        public static event Action AfterSceneLoad;
 
         public static void Print(string line)
         {
@@ -67,7 +66,7 @@ namespace UnityEngine
             objects.Clear(); routines.Clear(); scheduled.Clear(); toDestroy.Clear(); scenes.Clear();
             prefabs.Clear(); prefs.Clear(); pressed.Clear(); down.Clear(); Output.Clear(); GizmoCalls.Clear();
             time = 0; frameCount = 0; SceneName = null; pendingScene = null; pendingLoad = null;
-            BeforeFrame = null; AfterSceneLoad = null;
+            BeforeFrame = null;
         }
 
         public static void Seed(int seed) { random = new System.Random(seed); }
@@ -103,7 +102,6 @@ namespace UnityEngine
             scenes[sceneName]();
             quiet--;
             foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null) Activated(go);
-            AfterSceneLoad?.Invoke();
         }
 
         internal static AsyncOperation RequestLoad(string sceneName)
