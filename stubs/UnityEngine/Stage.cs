@@ -369,7 +369,7 @@ namespace UnityEngine
 
         static bool Serialized(FieldInfo f)
         {
-            if (f.IsStatic || (f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly || f.FieldType.IsSubclassOf(typeof(Delegate))) return false;
+            if (f.IsStatic || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || f.FieldType.IsSubclassOf(typeof(Delegate))) return false;
             return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
         }
 
