@@ -86,6 +86,8 @@ public static class MatchScene
             ps.team_2 = new PlayerSync.AllTeams { teamName = "Red", teamColor = Color.red, teamColorHex = "FF4040" };
             ps.Spectator_Hex = "FFFFFF";
             ps.localObjectsToInstantiate.Add(rig);
+            ps.localObjectsToDeactivate.Add(ps.Character);
+            ps.remoteObjectsToActivate.Add(ps.Character);
             Fill(ps, "FPSPlayer", "AnimationComponent", "shoulderR", "shoulderL");
         });
 

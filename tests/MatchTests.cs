@@ -24,7 +24,8 @@ public class MatchTests
         Vector3 spawned = new Vector3(float.Parse(at[0], System.Globalization.CultureInfo.InvariantCulture), 0, float.Parse(at[2], System.Globalization.CultureInfo.InvariantCulture));
         Assert.True(new[] { "SpawnPoint1", "SpawnPoint2" }.Any(s => Vector3.Distance(Obj(s).transform.position, spawned) <= Get<bl_SpawnPoint>(s).SpawnRadius));
         Assert.NotNull(GameObject.FindWithTag("Player").GetComponent<FPSPlayer>());
-        Assert.Single(Obj(Me + "/Character").GetComponentsInChildren<Animation>());
+        Assert.False(Obj(Me + "/Character").activeSelf);
+        Assert.Single(Obj(Me + "/Character").transform.Cast<Transform>(), t => t.gameObject.activeSelf);
     }
 
     [Fact]
