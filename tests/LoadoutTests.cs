@@ -65,7 +65,6 @@ public class LoadoutTests
     [Fact]
     public void LoadoutMenuShowsSavedSlotsAndEquipsWithTheSameRules()
     {
-        PlayerPrefs.SetString("Slot3", "M240");
         Play p = new Play("Lobby");
         PlayerPrefs.SetString("Slot3", "M240");
         PlayerPrefs.SetString("Slot2", "Desert eagle");

@@ -32,7 +32,8 @@ public class Play
     public static Play Match(string mode = "TDM", string team = "Blue", string slot4 = "")
     {
         Play p = new Play("Lobby");
-        p.Do("type RoomNameInput Battle", "pref Slot4 " + slot4);
+        p.Do("type RoomNameInput Battle");
+        if (slot4 != "") p.Do("pref Slot4 " + slot4);
         bl_Lobby lobby = Get<bl_Lobby>("GameController");
         lobby.r_GameMode = System.Array.IndexOf(lobby.GameModes, mode);
         lobby.CurrentScene = 2;
