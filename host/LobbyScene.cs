@@ -33,6 +33,7 @@ public static class LobbyScene
         new[] { "Assault Rifles", "XM8", "30/120", "750", "33", "1500" },
         new[] { "Assault Rifles", "AKS-74U", "30/120", "700", "30", "2000" },
         new[] { "Grenades", "M84 Grenade", "1/3", "1", "80", "0" },
+        new[] { "Grenades", "Smoke Grenade", "1/2", "1", "0", "300" },
         new[] { "LMGS", "M240", "100/200", "650", "40", "800" },
         new[] { "LMGS", "M249", "100/200", "800", "36", "1400" },
         new[] { "LMGS", "MG4", "100/200", "850", "35", "2200" },

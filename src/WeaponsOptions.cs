@@ -505,8 +505,8 @@ public class WeaponsOptions : MonoBehaviour
 	{
 		PlayButtonSound();
 
-		// Each category stops at its own fixed upper index (7, 2, 3, 1 ...), so a list must hold
-		// at least that many entries plus one for the indexing below.
+		// Each category but grenades stops at its own fixed upper index (7, 2, 3, 1 ...), so a list must
+		// hold at least that many entries plus one for the indexing below.
 		if (weaponTypes[selectedWeaponType].weaponCategories == "Assault Rifles")
 		{
 			if (value)
@@ -534,7 +534,7 @@ public class WeaponsOptions : MonoBehaviour
 		{
 			if (value)
 			{
-				if (selectedGrenadesWeapon == 0)
+				if (selectedGrenadesWeapon == grenadesWeapons.Count - 1)
 				{
 				}
 				else { selectedGrenadesWeapon += 1; }
@@ -680,8 +680,8 @@ public class WeaponsOptions : MonoBehaviour
 		PlayButtonSound();
 		if (weaponTypes[selectedWeaponType].weaponCategories == "Assault Rifles")
 		{
-			// Equipping here needs the score to be at least the weapon value.
-			if (ObscuredPrefs.GetInt("pwScore") >= assaultRiflesWeapons[selectedAssaultRiflesWeapon].weaponValue)
+			// Equipping here needs the score to be above the weapon value.
+			if (ObscuredPrefs.GetInt("pwScore") > assaultRiflesWeapons[selectedAssaultRiflesWeapon].weaponValue)
 			{
 				ObscuredPrefs.SetString("Slot3", assaultRiflesWeapons[selectedAssaultRiflesWeapon].weaponName);
 
@@ -690,7 +690,7 @@ public class WeaponsOptions : MonoBehaviour
 
 		if (weaponTypes[selectedWeaponType].weaponCategories == "Grenades")
 		{
-			if (ObscuredPrefs.GetInt("pwScore") >= grenadesWeapons[selectedGrenadesWeapon].weaponValue)
+			if (ObscuredPrefs.GetInt("pwScore") > grenadesWeapons[selectedGrenadesWeapon].weaponValue)
 			{
 				ObscuredPrefs.SetString("Slot4", grenadesWeapons[selectedGrenadesWeapon].weaponName);
 			}
@@ -698,7 +698,7 @@ public class WeaponsOptions : MonoBehaviour
 
 		if (weaponTypes[selectedWeaponType].weaponCategories == "LMGS")
 		{
-			if (ObscuredPrefs.GetInt("pwScore") >= lmgsWeapons[selectedLMGSWeapon].weaponValue)
+			if (ObscuredPrefs.GetInt("pwScore") > lmgsWeapons[selectedLMGSWeapon].weaponValue)
 			{
 				ObscuredPrefs.SetString("Slot3", lmgsWeapons[selectedLMGSWeapon].weaponName);
 			}
@@ -706,7 +706,7 @@ public class WeaponsOptions : MonoBehaviour
 
 		if (weaponTypes[selectedWeaponType].weaponCategories == "Pistols")
 		{
-			if (ObscuredPrefs.GetInt("pwScore") >= pistolsWeapons[selectedPistolsWeapon].weaponValue)
+			if (ObscuredPrefs.GetInt("pwScore") > pistolsWeapons[selectedPistolsWeapon].weaponValue)
 			{
 				ObscuredPrefs.SetString("Slot2", pistolsWeapons[selectedPistolsWeapon].weaponName);
 			}
@@ -714,7 +714,7 @@ public class WeaponsOptions : MonoBehaviour
 
 		if (weaponTypes[selectedWeaponType].weaponCategories == "Shotguns")
 		{
-			if (ObscuredPrefs.GetInt("pwScore") >= shotgunsWeapons[selectedShotgunsWeapon].weaponValue)
+			if (ObscuredPrefs.GetInt("pwScore") > shotgunsWeapons[selectedShotgunsWeapon].weaponValue)
 			{
 				ObscuredPrefs.SetString("Slot3", shotgunsWeapons[selectedShotgunsWeapon].weaponName);
 			}
@@ -722,7 +722,7 @@ public class WeaponsOptions : MonoBehaviour
 
 		if (weaponTypes[selectedWeaponType].weaponCategories == "SMGS")
 		{
-			if (ObscuredPrefs.GetInt("pwScore") >= smgsWeapons[selectedSMGSWeapon].weaponValue)
+			if (ObscuredPrefs.GetInt("pwScore") > smgsWeapons[selectedSMGSWeapon].weaponValue)
 			{
 				ObscuredPrefs.SetString("Slot3", smgsWeapons[selectedSMGSWeapon].weaponName);
 			}
@@ -730,7 +730,7 @@ public class WeaponsOptions : MonoBehaviour
 
 		if (weaponTypes[selectedWeaponType].weaponCategories == "Snipers")
 		{
-			if (ObscuredPrefs.GetInt("pwScore") >= snipersWeapons[selectedSnipersWeapon].weaponValue)
+			if (ObscuredPrefs.GetInt("pwScore") > snipersWeapons[selectedSnipersWeapon].weaponValue)
 			{
 				ObscuredPrefs.SetString("Slot3", snipersWeapons[selectedSnipersWeapon].weaponName);
 			}

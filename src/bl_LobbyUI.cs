@@ -1089,7 +1089,7 @@ public class bl_LobbyUI : bl_PhotonHelper
         {
             if (value)
             {
-                if (selectedGrenadesWeapon != 0)
+                if (selectedGrenadesWeapon != grenadesWeapons.Count - 1)
                 {
                     selectedGrenadesWeapon++;
                 }
@@ -1256,7 +1256,7 @@ public class bl_LobbyUI : bl_PhotonHelper
         // all other categories share Slot3.
         if (weaponTypes[selectedWeaponType].weaponCategories == "Assault Rifles")
         {
-            if (ObscuredPrefs.GetInt("pwScore") >= assaultRiflesWeapons[selectedAssaultRiflesWeapon].weaponValue)
+            if (ObscuredPrefs.GetInt("pwScore") > assaultRiflesWeapons[selectedAssaultRiflesWeapon].weaponValue)
             {
                 ObscuredPrefs.SetString("Slot3", assaultRiflesWeapons[selectedAssaultRiflesWeapon].weaponName);
             }
@@ -1264,7 +1264,7 @@ public class bl_LobbyUI : bl_PhotonHelper
 
         if (weaponTypes[selectedWeaponType].weaponCategories == "Grenades")
         {
-            if (ObscuredPrefs.GetInt("pwScore") >= grenadesWeapons[selectedGrenadesWeapon].weaponValue)
+            if (ObscuredPrefs.GetInt("pwScore") > grenadesWeapons[selectedGrenadesWeapon].weaponValue)
             {
                 ObscuredPrefs.SetString("Slot4", grenadesWeapons[selectedGrenadesWeapon].weaponName);
             }
@@ -1272,7 +1272,7 @@ public class bl_LobbyUI : bl_PhotonHelper
 
         if (weaponTypes[selectedWeaponType].weaponCategories == "LMGS")
         {
-            if (ObscuredPrefs.GetInt("pwScore") >= lmgsWeapons[selectedLMGSWeapon].weaponValue)
+            if (ObscuredPrefs.GetInt("pwScore") > lmgsWeapons[selectedLMGSWeapon].weaponValue)
             {
                 ObscuredPrefs.SetString("Slot3", lmgsWeapons[selectedLMGSWeapon].weaponName);
             }
@@ -1280,7 +1280,7 @@ public class bl_LobbyUI : bl_PhotonHelper
 
         if (weaponTypes[selectedWeaponType].weaponCategories == "Pistols")
         {
-            if (ObscuredPrefs.GetInt("pwScore") >= pistolsWeapons[selectedPistolsWeapon].weaponValue)
+            if (ObscuredPrefs.GetInt("pwScore") > pistolsWeapons[selectedPistolsWeapon].weaponValue)
             {
                 ObscuredPrefs.SetString("Slot2", pistolsWeapons[selectedPistolsWeapon].weaponName);
             }
@@ -1288,7 +1288,7 @@ public class bl_LobbyUI : bl_PhotonHelper
 
         if (weaponTypes[selectedWeaponType].weaponCategories == "Shotguns")
         {
-            if (ObscuredPrefs.GetInt("pwScore") >= shotgunsWeapons[selectedShotgunsWeapon].weaponValue)
+            if (ObscuredPrefs.GetInt("pwScore") > shotgunsWeapons[selectedShotgunsWeapon].weaponValue)
             {
                 ObscuredPrefs.SetString("Slot3", shotgunsWeapons[selectedShotgunsWeapon].weaponName);
             }
@@ -1296,7 +1296,7 @@ public class bl_LobbyUI : bl_PhotonHelper
 
         if (weaponTypes[selectedWeaponType].weaponCategories == "SMGS")
         {
-            if (ObscuredPrefs.GetInt("pwScore") >= smgsWeapons[selectedSMGSWeapon].weaponValue)
+            if (ObscuredPrefs.GetInt("pwScore") > smgsWeapons[selectedSMGSWeapon].weaponValue)
             {
                 ObscuredPrefs.SetString("Slot3", smgsWeapons[selectedSMGSWeapon].weaponName);
             }
@@ -1304,7 +1304,7 @@ public class bl_LobbyUI : bl_PhotonHelper
 
         if (weaponTypes[selectedWeaponType].weaponCategories == "Snipers")
         {
-            if (ObscuredPrefs.GetInt("pwScore") >= snipersWeapons[selectedSnipersWeapon].weaponValue)
+            if (ObscuredPrefs.GetInt("pwScore") > snipersWeapons[selectedSnipersWeapon].weaponValue)
             {
                 ObscuredPrefs.SetString("Slot3", snipersWeapons[selectedSnipersWeapon].weaponName);
             }

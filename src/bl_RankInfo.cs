@@ -75,10 +75,12 @@ public class bl_RankInfo : MonoBehaviour
         {
             imageCanBePopup = true;
             ProfileImage.color = new Color(1, 1, 1, 1);
-            Sprite sp = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+            Texture2D texture = www.texture;
+            Sprite sp = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             ProfileImage.sprite = sp;
             
         }       
+        www.Dispose();
         yield return new WaitForSeconds(0.2f);
     }
 }

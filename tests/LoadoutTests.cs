@@ -25,8 +25,9 @@ public class LoadoutTests
         Assert.Equal("AKS-74U", Text("GameController/WeaponName"));
         Assert.True(Obj("GameController/Weapons/Preview/AKS-74U").activeSelf);
         Assert.False(Obj("GameController/Weapons/Preview/XM8").activeSelf);
-        p.Do("send GameController ChangeCategory true", "send GameController ChangeWeapon true");
-        Assert.Equal("M84 Grenade", Text("GameController/WeaponName"));
+        p.Do("send GameController ChangeCategory true", "send GameController ChangeWeapon true", "send GameController ChangeWeapon true");
+        Assert.Equal("Smoke Grenade", Text("GameController/WeaponName"));
+        Assert.True(Obj("GameController/Weapons/Preview/Smoke Grenade").activeSelf);
         for (int i = 0; i < 8; i++) p.Do("send GameController ChangeCategory true");
         Assert.Equal("Snipers", Text("GameController/WeaponCategory"));
         p.Do("send GameController ChangeWeapon true", "send GameController ChangeWeapon true");
@@ -84,5 +85,9 @@ public class LoadoutTests
         Assert.Equal("AWP", ObscuredPrefs.GetString("Slot3"));
         Assert.True(Get<Image>("WeaponsOptions/Slot3/AWP").enabled);
         Assert.False(Get<Image>("WeaponsOptions/Slot3/M240").enabled);
+        for (int i = 0; i < 5; i++) p.Do("send WeaponsOptions ChangeCategory false");
+        p.Do("send WeaponsOptions ChangeWeapon true", "send WeaponsOptions EquipWeapon");
+        Assert.Equal("Smoke Grenade", ObscuredPrefs.GetString("Slot4"));
+        Assert.True(Get<Image>("WeaponsOptions/Slot4/Smoke Grenade").enabled);
     }
 }

@@ -112,7 +112,7 @@ namespace UnityEngine
     /// A real HTTP request, made when the object is built. The setting WWW_BASE_URL (for example
     /// http://127.0.0.1:5000) sends every https host the scripts name to that address instead.
     /// </summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
@@ -163,6 +163,8 @@ namespace UnityEngine
                 return t;
             }
         }
+
+        public void Dispose() { bytes = new byte[0]; text = ""; }
 
         int BigEndian(int at) { return bytes[at] << 24 | bytes[at + 1] << 16 | bytes[at + 2] << 8 | bytes[at + 3]; }
     }
