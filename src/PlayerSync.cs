@@ -220,8 +220,7 @@ public class PlayerSync : Photon.MonoBehaviour
 
             for (int i = 0; i < localObjectsToInstantiate.Count; i++)
             {
-                GameObject Obj;
-                Obj = (GameObject)Instantiate(localObjectsToInstantiate[i]);
+                Instantiate(localObjectsToInstantiate[i]);
             }
 
 
@@ -422,8 +421,7 @@ public class PlayerSync : Photon.MonoBehaviour
                     kills++;
                     Hashtable rh = new Hashtable();
                     rh.Add("Kills", kills);
-                    Hashtable hash1 = rh;
-                    PhotonNetwork.player.SetCustomProperties(hash1);
+                    PhotonNetwork.player.SetCustomProperties(rh);
 
                     int score = 0;
 
@@ -433,8 +431,7 @@ public class PlayerSync : Photon.MonoBehaviour
                         score++;
                         Hashtable rm = new Hashtable();
                         rm.Add("Team1Score", score);
-                        Hashtable hash2 = rm;
-                        PhotonNetwork.room.SetCustomProperties(hash2);
+                        PhotonNetwork.room.SetCustomProperties(rm);
                     }
 
                     if ((string)PhotonNetwork.player.customProperties["TeamName"] == team_2.teamName)
@@ -443,8 +440,7 @@ public class PlayerSync : Photon.MonoBehaviour
                         score++;
                         Hashtable rm = new Hashtable();
                         rm.Add("Team2Score", score);
-                        Hashtable hash3 = rm;
-                        PhotonNetwork.room.SetCustomProperties(hash3);
+                        PhotonNetwork.room.SetCustomProperties(rm);
                     }
 
                 }
@@ -456,8 +452,7 @@ public class PlayerSync : Photon.MonoBehaviour
                 deaths++;
                 Hashtable rh = new Hashtable();
                 rh.Add("Deaths", deaths);
-                Hashtable hash6 = rh;
-                PhotonNetwork.player.SetCustomProperties(hash6);
+                PhotonNetwork.player.SetCustomProperties(rh);
 
                 ragdoll.gameObject.transform.parent = null;
                 ragdoll.SetActive(true);
@@ -483,14 +478,11 @@ public class PlayerSync : Photon.MonoBehaviour
                 return;
             }
 
-            string leadingPlayer = gc.leadingPlayer;
-
             if (gc.leadingPlayer == killed)
             {
                 Hashtable rm = new Hashtable();
                 rm.Add("Berserker", killer);
-                Hashtable hash1 = rm;
-                PhotonNetwork.room.SetCustomProperties(hash1);
+                PhotonNetwork.room.SetCustomProperties(rm);
                 Debug.Log("New berserker: " + killer);
             }
 
