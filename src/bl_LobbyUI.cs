@@ -476,7 +476,7 @@ public class bl_LobbyUI : bl_PhotonHelper
                 string PlayerName = ItemString.Split('|')[4];
                 string Score = ItemString.Split('|')[5];
 
-                GameObject r = Instantiate(RankInfoPrefab) as GameObject;
+                GameObject r = Instantiate(RankInfoPrefab);
                 r.GetComponent<bl_RankInfo>().SetInfo(Rank, Avatar, IsAdmin, Clan, PlayerName, Score);
                 r.transform.SetParent(MapPanel, false);
 
@@ -518,7 +518,7 @@ public class bl_LobbyUI : bl_PhotonHelper
 
             for (int i = 0; i < Rooms.Length; i++)
             {
-                GameObject g = Instantiate(RoomInfoPrefab) as GameObject;
+                GameObject g = Instantiate(RoomInfoPrefab);
                 CacheRoomList.Add(g);
 
                 g.GetComponent<bl_RoomInfo>().GetInfo(Rooms[i]);
