@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ObscuredTypes = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs;
+using CodeStage.AntiCheat.ObscuredTypes;
 /// <summary>
 /// Set Player info in Player Panel List
 /// </summary>
@@ -49,7 +49,7 @@ public class bl_PlayerList : MonoBehaviour {
     public void CopyToClipboard()
     {
         // Only Admin or Moderator roles copy, and the copied text includes any clan markup.
-        if(ObscuredTypes.GetString("user_role")=="Admin" || ObscuredTypes.GetString("user_role") == "Moderator")
+        if(ObscuredPrefs.GetString("user_role")=="Admin" || ObscuredPrefs.GetString("user_role") == "Moderator")
         {
             Application.ExternalCall("DoCopy", PlayerName.text);
         }
